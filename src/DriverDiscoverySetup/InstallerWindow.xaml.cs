@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
 using Microsoft.Win32;
 
 namespace DriverDiscoverySetup;
@@ -43,37 +45,37 @@ public partial class InstallerWindow : Window
 
     private void AddHeading(string text)
     {
-        LegalBody.Children.Add(new System.Windows.Controls.TextBlock
+        LegalBody.Children.Add(new TextBlock
         {
             Text = text, FontSize = 13, FontWeight = FontWeights.SemiBold,
-            Foreground = (System.Windows.Media.Brush)FindResource("Gold"),
+            Foreground = (Brush)FindResource("Gold"),
             Margin = new Thickness(0, 16, 0, 4),
             TextWrapping = TextWrapping.Wrap,
         });
     }
     private void AddPara(string text, bool small = false)
     {
-        LegalBody.Children.Add(new System.Windows.Controls.TextBlock
+        LegalBody.Children.Add(new TextBlock
         {
             Text = text, FontSize = small ? 10 : 11.5,
-            Foreground = (System.Windows.Media.Brush)FindResource(small ? "SubFg" : "Fg"),
+            Foreground = (Brush)FindResource(small ? "SubFg" : "Fg"),
             Margin = new Thickness(0, 0, 0, small ? 0 : 6),
             TextWrapping = TextWrapping.Wrap, LineHeight = small ? 15 : 17,
         });
     }
     private void AddBullet(string text)
     {
-        var row = new System.Windows.Controls.DockPanel { Margin = new Thickness(8, 0, 0, 4), LastChildFill = true };
-        var dot = new System.Windows.Controls.TextBlock
+        var row = new DockPanel { Margin = new Thickness(8, 0, 0, 4), LastChildFill = true };
+        var dot = new TextBlock
         {
-            Text = "•", Foreground = (System.Windows.Media.Brush)FindResource("Gold"),
+            Text = "•", Foreground = (Brush)FindResource("Gold"),
             Margin = new Thickness(0, 0, 8, 0), VerticalAlignment = VerticalAlignment.Top,
         };
-        System.Windows.Controls.DockPanel.SetDock(dot, System.Windows.Controls.Dock.Left);
+        DockPanel.SetDock(dot, Dock.Left);
         row.Children.Add(dot);
-        row.Children.Add(new System.Windows.Controls.TextBlock
+        row.Children.Add(new TextBlock
         {
-            Text = text, Foreground = (System.Windows.Media.Brush)FindResource("Fg"),
+            Text = text, Foreground = (Brush)FindResource("Fg"),
             TextWrapping = TextWrapping.Wrap, LineHeight = 17,
         });
         LegalBody.Children.Add(row);
