@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using DriverDiscovery;
 using Microsoft.Win32;
 
 namespace DriverDiscoverySetup;
@@ -29,16 +30,16 @@ public partial class InstallerWindow : Window
     /// <summary>Renders the shared legal notice into the Legal page.</summary>
     private void BuildLegalNotice()
     {
-        LegalTitle.Text = DriverDiscovery.LegalNotice.Title;
-        LegalSubtitle.Text = DriverDiscovery.LegalNotice.Subtitle;
-        foreach (var block in DriverDiscovery.LegalNotice.Blocks)
+        LegalTitle.Text = LegalNotice.Title;
+        LegalSubtitle.Text = LegalNotice.Subtitle;
+        foreach (var block in LegalNotice.Blocks)
         {
             switch (block.Kind)
             {
-                case DriverDiscovery.LegalBlockKind.Heading:   AddHeading(block.Text); break;
-                case DriverDiscovery.LegalBlockKind.Bullet:    AddBullet(block.Text); break;
-                case DriverDiscovery.LegalBlockKind.Footnote:  AddPara(block.Text, small: true); break;
-                default:                                       AddPara(block.Text); break;
+                case LegalBlockKind.Heading:   AddHeading(block.Text); break;
+                case LegalBlockKind.Bullet:    AddBullet(block.Text); break;
+                case LegalBlockKind.Footnote:  AddPara(block.Text, small: true); break;
+                default:                       AddPara(block.Text); break;
             }
         }
     }
@@ -118,7 +119,7 @@ public partial class InstallerWindow : Window
         if (dest.Length == 0) { StatusText.Text = "Please choose an installation folder."; return false; }
         // GetFullPath turns a relative entry into an absolute path and throws on invalid ones,
         // which is the only check on format. Whether the folder exists is not checked here.
-        try { dest = System.IO.Path.GetFullPath(dest); }
+        try { dest = Path.GetFullPath(dest); }
         catch { StatusText.Text = "That installation path is not valid."; return false; }
         return true;
     }
